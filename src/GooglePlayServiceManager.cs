@@ -42,13 +42,14 @@ public class GooglePlayServiceManager : SA_Singleton<GooglePlayServiceManager>
     }
     /// <summary>
     /// Subscribes to the connection and manager events, starts billing, then connects. If already
-    /// connected it marks the player logged in now, because the connected event is not subscribed
-    /// here.
+    /// connected it marks the player logged in now; a later connection marks it through
+    /// OnPlayerConnected.
     /// </summary>
     public void InitGooglePlayServiceManager()
     {
         Debug.Log("GooglePlayServiceManager.InitGooglePlayServiceManager() start!");
         //subscribe for connection events
+        GooglePlayConnection.ActionPlayerConnected += OnPlayerConnected;
         GooglePlayConnection.ActionPlayerDisconnected += OnPlayerDisconnected;
         GooglePlayConnection.ActionConnectionResultReceived  += ActionConnectionResultReceived;
         
