@@ -7,20 +7,18 @@ public static class AndroidBillingService
 {
 	private static bool answerPaid;
 
-	public static bool IsConnected { get; private set; }
-
 	/// <summary>Raised with the product's id and whether it was paid.</summary>
 	public static Action<string, bool> ActionPurchaseFinished;
 
 	static AndroidBillingService()
 	{
-		EngineHost.Resetting += () => { answerPaid = false; IsConnected = false; ActionPurchaseFinished = null; };
+		EngineHost.Resetting += () => { answerPaid = false; ActionPurchaseFinished = null; };
 	}
 
 	/// <summary>For tests only: the purchases after this call are answered paid.</summary>
 	public static void AnswerPaidForTest() { answerPaid = true; }
 
-	public static void Connect() { IsConnected = true; }
+	public static void Connect() { Debug.Log("[billing] connected"); }
 
 	public static void Purchase(string sku)
 	{

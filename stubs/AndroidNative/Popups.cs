@@ -62,9 +62,7 @@ public class AndroidMessage : AndroidPopUp
 
 public class AndroidRateUsPopUp : AndroidPopUp
 {
-	public readonly string url;
-
-	private AndroidRateUsPopUp(string title, string message, string url) : base(title, message, "RATED/REMIND/DECLINED") { this.url = url; }
+	private AndroidRateUsPopUp(string title, string message, string url) : base(title, message, "RATED/REMIND/DECLINED " + url) { }
 
 	public static AndroidRateUsPopUp Create(string title, string message, string url) { return new AndroidRateUsPopUp(title, message, url); }
 }

@@ -38,13 +38,12 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
-			GameObject clone = EngineHost.Clone(source, null);
-			clone.name = source.name + "(Clone)";
+			GameObject clone = EngineHost.Clone((GameObject)original, null);
+			clone.name = original.name + "(Clone)";
 			clone.transform.position = position;
 			clone.transform.rotation = rotation;
 			EngineHost.AwakeAll(clone);
-			return original is GameObject ? clone : clone.GetComponent(original.GetType());
+			return clone;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object
@@ -68,8 +67,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 
 		public Transform transform { get; private set; }
-
-		public GameObject gameObject { get { return this; } }
 
 		public GameObject(string name)
 		{

@@ -14,10 +14,8 @@ namespace UnityEngine.UI
 	{
 		public Texture texture;
 
-		/// <summary>The alpha the last CrossFadeAlpha faded to; the stand-in's own.</summary>
-		public float alpha = 1;
-
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { this.alpha = alpha; }
+		// Nothing is drawn here, so a fade changes nothing.
+		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
 	}
 
 	/// <summary>A change of value, clamped to minValue..maxValue, calls the wired handler.</summary>
