@@ -31,6 +31,14 @@ public abstract class GameTest : IDisposable
 
 	protected static GameObject[] Pieces(string tag) { return GameObject.FindGameObjectsWithTag(tag); }
 
+	/// <summary>Starts a game and waits for its first bonus chest, whose bonus the test then sets.</summary>
+	protected static BonusChestValue FirstBonusChest()
+	{
+		Run("press NewGame");
+		Run("wait 10");
+		return Pieces("BonusChest").Single().GetComponent<BonusChestValue>();
+	}
+
 	protected static bool Logged(string part) { return EngineHost.Log.Any(line => line.Contains(part)); }
 
 	protected static AndroidPopUp Dialog { get { return AndroidPopUp.Open.FirstOrDefault(); } }

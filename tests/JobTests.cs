@@ -184,9 +184,7 @@ public class JobTests : GameTest
 	public void OpeningABonusChestShowsItsBonusKeepsASaveableOneAndQueuesExtraChests()
 	{
 		Boot();
-		Run("press NewGame");
-		Run("wait 10");
-		BonusChestValue bonus = Pieces("BonusChest").Single().GetComponent<BonusChestValue>();
+		BonusChestValue bonus = FirstBonusChest();
 		bonus.BonusName = "ExtraChest";
 		bonus.IsSaveable = true;
 		Run("edge BonusChest");

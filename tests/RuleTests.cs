@@ -141,9 +141,7 @@ public class RuleTests : GameTest
 	public void BonusCashCreditsItsValueAndSavedBonusesComeBackNextTime()
 	{
 		Boot();
-		Run("press NewGame");
-		Run("wait 10");
-		BonusChestValue bonus = Pieces("BonusChest").Single().GetComponent<BonusChestValue>();
+		BonusChestValue bonus = FirstBonusChest();
 		bonus.BonusName = "BonusCash";
 		bonus.BonusValue = 0.50M;
 		bonus.IsSaveable = false;
