@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -41,7 +42,9 @@ public class JobTests : GameTest
 	[Fact]
 	public void AReturningPlayerGetsBalanceSlidersRatingAndAdCountBack()
 	{
-		Boot();
+		// As a ja_JP machine starts: the process culture follows LANG too.
+		CultureInfo.CurrentCulture = new CultureInfo("ja-JP");
+		Boot("ja_JP.UTF-8");
 		Run("slide machineAmountSlider 3");
 		Run("slide machineTypeSlider 2");
 		for (int i = 0; i < 5; i++) { Run("press PlayAdDialogPopup"); Run("answer YES"); }
@@ -49,7 +52,7 @@ public class JobTests : GameTest
 		Run("answer RATED");
 		Run("press QuitGameButton");
 
-		Boot();
+		Boot("ja_JP.UTF-8");
 		Assert.Equal(2.60M, Game.GetCashBalance());
 		Assert.Equal(3, Game.machineAmountSlider.value);
 		Assert.Equal("Card Deck", TextOf("TextMachineName"));
