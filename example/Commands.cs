@@ -11,7 +11,9 @@ using UnityEngine.UI;
 
 public static class Commands
 {
-	public const string Help = "wait S | press NAME | slide NAME VALUE | answer YES|NO|RATED|REMIND|DECLINED | edge TAG [N] | lose TAG [N] | show | quit";
+	public const string Help = "wait S | press NAME | slide NAME VALUE | answer YES|NO|RATED|REMIND|DECLINED|OK | edge TAG [N] | lose TAG [N] | show | quit";
+
+	const string Usage = "commands: " + Help;
 
 	/// <summary>Runs one command, then one frame; returns what it has to say (mostly nothing).</summary>
 	public static string Run(string line)
@@ -19,36 +21,50 @@ public static class Commands
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return "";
 		string said = "";
+		double seconds;
+		float value;
+		AndroidDialogResult result;
+		int count = 1;
 		switch (words[0])
 		{
 			case "wait":
-				EngineHost.Advance(double.Parse(words[1], CultureInfo.InvariantCulture));
+				if (words.Length < 2 || !double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) return Usage;
+				EngineHost.Advance(seconds);
 				return "";
 			case "press":
+				if (words.Length < 2) return Usage;
 				said = Press(words[1]);
 				break;
 			case "slide":
+				if (words.Length < 3 || !float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value)) return Usage;
 				GameObject slider = GameObject.Find(words[1]);
 				if (slider == null || slider.GetComponent<Slider>() == null) return "no slider " + words[1] + " on screen";
-				slider.GetComponent<Slider>().value = float.Parse(words[2], CultureInfo.InvariantCulture);
+				slider.GetComponent<Slider>().value = value;
 				break;
 			case "answer":
+				if (words.Length < 2 || !TryAnswer(words[1], out result)) return Usage;
 				if (AndroidPopUp.Open.Count == 0) return "no dialog is open";
-				AndroidPopUp.Open[0].Answer((AndroidDialogResult)Enum.Parse(typeof(AndroidDialogResult), words[1], true));
+				AndroidPopUp.Open[0].Answer(result);
 				break;
 			case "edge":
-				said = Touch("CoinCollector", words);
-				break;
 			case "lose":
-				said = Touch("SideCollectorLeft", words);
+				if (words.Length < 2 || (words.Length > 2 && !int.TryParse(words[2], out count))) return Usage;
+				said = Touch(words[0] == "edge" ? "CoinCollector" : "SideCollectorLeft", words[1], count);
 				break;
 			case "show":
 				return Show();
 			default:
-				return "commands: " + Help;
+				return Usage;
 		}
 		EngineHost.Frame();
 		return said;
+	}
+
+	// OK closes a message, which the plug-in hands on as CLOSED.
+	static bool TryAnswer(string word, out AndroidDialogResult result)
+	{
+		if (string.Equals(word, "OK", StringComparison.OrdinalIgnoreCase)) { result = AndroidDialogResult.CLOSED; return true; }
+		return Enum.TryParse(word, true, out result) && Enum.IsDefined(result);
 	}
 
 	// A button wired to the method goes through the button; any other name calls the public method.
@@ -69,7 +85,7 @@ public static class Commands
 			{
 				MethodInfo found = script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
 				if (found == null) continue;
-				found.Invoke(script, null);
+				EngineHost.Send(script, method);
 				return "";
 			}
 		}
@@ -77,14 +93,13 @@ public static class Commands
 	}
 
 	// The N oldest live pieces with that tag reach the trigger.
-	static string Touch(string trigger, string[] words)
+	static string Touch(string trigger, string tag, int count)
 	{
 		GameObject collector = GameObject.Find(trigger);
 		if (collector == null) return "no machine is running";
-		int count = words.Length > 2 ? int.Parse(words[2]) : 1;
-		List<GameObject> pieces = EngineHost.Live().Where(go => go.CompareTag(words[1])).Take(count).ToList();
+		List<GameObject> pieces = EngineHost.Live().Where(go => go.CompareTag(tag)).Take(count).ToList();
 		foreach (GameObject piece in pieces) EngineHost.SendMessage(collector, "OnTriggerEnter", piece.GetComponent<Collider>());
-		return pieces.Count + " " + words[1] + (trigger == "CoinCollector" ? " over the edge" : " lost");
+		return pieces.Count + " " + tag + (trigger == "CoinCollector" ? " over the edge" : " lost");
 	}
 
 	static string Show()

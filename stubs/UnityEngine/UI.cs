@@ -37,7 +37,7 @@ namespace UnityEngine.UI
 				float next = Math.Max(minValue, Math.Min(maxValue, value));
 				if (next == current) return;
 				current = next;
-				if (onValueChanged != null) onValueChanged();
+				if (onValueChanged != null) EngineHost.Call(onValueChanged);
 			}
 		}
 	}
@@ -51,7 +51,7 @@ namespace UnityEngine.UI
 		/// <summary>What a tap does; the stand-in's own.</summary>
 		public void Press()
 		{
-			if (enabled && onClick != null) onClick();
+			if (enabled && onClick != null) EngineHost.Call(onClick);
 		}
 	}
 }
