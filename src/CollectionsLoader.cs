@@ -59,6 +59,7 @@ public class CollectionsLoader : MonoBehaviour {
 		for (int count = 0 ; count <= 8; count++) {
 			PlaceHolderImage[count].GetComponent<RawImage>().texture = oldImage;
 		}
+		faceImagesLoaded.Clear();
 		Resources.UnloadUnusedAssets();
 	}
 	

@@ -120,9 +120,9 @@ public class CurrencyManager : CAB_Singleton<CurrencyManager> {
 	}
 	
 	/// <summary>
-	/// num 1..3 picks a larger bonus coin for the machine value, with USD and JPY swapping in their
-	/// own denominations. Any other num, or an unmatched value, leaves coinVal null and the load
-	/// path reads "Coins/".
+	/// num 1..3 picks a larger bonus coin for the machine value, with the USD folder (sPath) and JPY
+	/// swapping in their own denominations. Any other num, or an unmatched value, leaves coinVal
+	/// null and the load path reads "Coins/".
 	/// </summary>
 	public GameObject getBonusCoin(int num) {
 		string coinVal = null;
@@ -135,7 +135,7 @@ public class CurrencyManager : CAB_Singleton<CurrencyManager> {
 				coinVal = sPath+"0.10"; break;
 			case "0.05":
 				coinVal = sPath+"0.20";
-				if (LocalizationInitialise.Instance.userCurrency == "USD")
+				if (sPath == "USD/USD-")
 					coinVal = sPath+"0.25";
 				if (LocalizationInitialise.Instance.userCurrency == "JPY")
 					coinVal = sPath+"0.50";
@@ -150,7 +150,7 @@ public class CurrencyManager : CAB_Singleton<CurrencyManager> {
 				coinVal = sPath+"0.10"; break;
 			case "0.02":
 				coinVal = sPath+"0.20"; 
-				if (LocalizationInitialise.Instance.userCurrency == "USD")
+				if (sPath == "USD/USD-")
 					coinVal = sPath+"0.25";
 				if (LocalizationInitialise.Instance.userCurrency == "JPY")
 					coinVal = sPath+"0.50";
@@ -165,7 +165,7 @@ public class CurrencyManager : CAB_Singleton<CurrencyManager> {
 			switch(GameManager.Instance.SelectedMachineValueSuffix) {
 			case "0.01":
 				coinVal = sPath+"0.20"; 
-				if (LocalizationInitialise.Instance.userCurrency == "USD")
+				if (sPath == "USD/USD-")
 					coinVal = sPath+"0.25";
 				if (LocalizationInitialise.Instance.userCurrency == "JPY")
 					coinVal = sPath+"0.50";
@@ -176,7 +176,7 @@ public class CurrencyManager : CAB_Singleton<CurrencyManager> {
 				coinVal = sPath+"1.00"; break;
 			case "0.10":
 				coinVal = sPath+"2.00"; 
-				if (LocalizationInitialise.Instance.userCurrency == "USD")
+				if (sPath == "USD/USD-")
 					coinVal = sPath+"1.00";
 				if (LocalizationInitialise.Instance.userCurrency == "JPY")
 					coinVal = sPath+"5.00";

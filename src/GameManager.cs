@@ -134,7 +134,7 @@ public class GameManager : CAB_Singleton<GameManager>
 			}
 			while(gone != null){
 				Debug.Log("OnLevelWasLoaded() : Destroying 1 collider");
-				Destroy(gone);
+				DestroyImmediate(gone);
 				gone = GameObject.Find("collide(Clone)");
 
 			}
@@ -203,7 +203,7 @@ public class GameManager : CAB_Singleton<GameManager>
 			UpdateCashBalance(0.40M, "Daily_bonus_cash");
 			ES2.Save(hasRecievedDailyCoinBonusToday, PlayerFile + "?tag=dcb");
 			dateLastPlayed = System.DateTime.Now;
-			ES2.Save(dateLastPlayed.ToLongDateString(), PlayerFile + "?tag=datelastplayed");
+			ES2.Save(dateLastPlayed.ToString("o"), PlayerFile + "?tag=datelastplayed");
 			TodaysAdCounter = 0;
 			ES2.Save(TodaysAdCounter, PlayerFile + "?tag=adsPlayed");
 		}
@@ -237,7 +237,7 @@ public class GameManager : CAB_Singleton<GameManager>
 		ES2.Save(playerCashBalance, PlayerFile + "?tag=cb");
 		ES2.Save(machineAmountSlider.value, PlayerFile + "?tag=ma");
 		ES2.Save(machineTypeSlider.value, PlayerFile + "?tag=mt");
-		ES2.Save(dateLastPlayed.ToLongDateString(), PlayerFile + "?tag=datelastplayed");
+		ES2.Save(dateLastPlayed.ToString("o"), PlayerFile + "?tag=datelastplayed");
 		ES2.Save(hasRecievedDailyCoinBonusToday, PlayerFile + "?tag=dcb");
 		ES2.Save(hasRatedGame, PlayerFile + "?tag=rated");
 		ES2.Save(TodaysAdCounter , PlayerFile + "?tag=adsPlayed");
@@ -583,7 +583,7 @@ public class GameManager : CAB_Singleton<GameManager>
 
 	public void UpdateCashBalance(decimal cashtoadd, string sType)
 	{
-		if(sType != "Collector" || sType != "Update")
+		if(sType != "Collector" && sType != "Update")
 		{
 			FlashBonusTypePanel(sType, 2.0f);
 		}
@@ -719,6 +719,7 @@ public class GameManager : CAB_Singleton<GameManager>
 		else
 		{
 			PlayButton.GetComponent<Button>().enabled = true;
+			noMoneyDiagShowing = false;
 			return true;
 		}
 

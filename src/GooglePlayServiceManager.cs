@@ -24,6 +24,7 @@ public class GooglePlayServiceManager : SA_Singleton<GooglePlayServiceManager>
     private GPCollectionType displayCollection;
     private Texture defaulttexture;
     private string currentLBToDisplay = string.Empty;
+    private bool showUIOnLoad;
     
 
     // #################################
@@ -64,7 +65,6 @@ public class GooglePlayServiceManager : SA_Singleton<GooglePlayServiceManager>
       	GooglePlayManager.ActionAvailableDeviceAccountsLoaded += ActionAvailableDeviceAccountsLoaded;
         
 		GooglePlayManager.ActionAchievementsLoaded += OnAchievmnetsLoadedInfoListner;
-        // No matching unsubscribe exists in OnDestroy, unlike the other events.
         GooglePlayManager.ActionScoresListLoaded += ActionScoreRequestReceived;
 
       
@@ -100,6 +100,7 @@ public class GooglePlayServiceManager : SA_Singleton<GooglePlayServiceManager>
                 GooglePlayManager.ActionAvailableDeviceAccountsLoaded -= ActionAvailableDeviceAccountsLoaded;
                 GooglePlayManager.ActionOAuthTokenLoaded -= ActionOAuthTokenLoaded;
                 GooglePlayManager.ActionAchievementsLoaded -= OnAchievmnetsLoadedInfoListner;
+                GooglePlayManager.ActionScoresListLoaded -= ActionScoreRequestReceived;
         }
         
         
@@ -192,6 +193,7 @@ public class GooglePlayServiceManager : SA_Singleton<GooglePlayServiceManager>
     /// </summary>
     public void LoadScore(string sType, bool showUI = false) {
         currentLBToDisplay = string.Empty;
+        showUIOnLoad = showUI;
         Debug.Log("GPM:LoadScore() with leaderboard type = " + sType);
         
         if (sType == "purchase_of_cash") {
@@ -230,9 +232,9 @@ public class GooglePlayServiceManager : SA_Singleton<GooglePlayServiceManager>
             }
         }
         
-        // The UI opens right away, before the async score load finishes; with an empty id it falls
-        // back to the list of all leaderboards.
-        if (showUI) {
+        // A requested board opens once its scores have loaded; with no board to load, the UI opens
+        // right away on the list of all leaderboards.
+        if (showUI && currentLBToDisplay == string.Empty) {
             OpenLeaderboardUI(currentLBToDisplay);
         }
         Debug.Log("GooglePlayManager.Instance.LoadPlayerCenteredScores (" + currentLBToDisplay + ", all, all,10) called from GooglePlayServiceManager:LoadScore()");
@@ -403,9 +405,9 @@ public class GooglePlayServiceManager : SA_Singleton<GooglePlayServiceManager>
         
         GPScore pscore = loadedLeaderBoard.GetCurrentPlayerScore(displayTime, displayCollection);
         Debug.Log("Calling OpenLeaderBoadUI from ActionScoreRequestReceived()"); 
-            // Every completed score load opens the board UI again, so LoadScore with showUI set to
-            // true can show the board twice.
-            OpenLeaderboardUI(currentLBToDisplay);   
+            if (showUIOnLoad) {
+                OpenLeaderboardUI(currentLBToDisplay);
+            }
     }
     private void OnScoreSubmited(GP_LeaderboardResult result) {
         if(result.isSuccess) {
@@ -486,9 +488,9 @@ public class GooglePlayServiceManager : SA_Singleton<GooglePlayServiceManager>
     void SighDialogComplete(AndroidDialogResult res) {
         switch(res) {
 			case AndroidDialogResult.YES:
-			// Signs in with the first listed account; this assumes the list has at least one
-			// entry.
-			GooglePlayConnection.Instance.Connect(GooglePlayManager.instance.deviceGoogleAccountList[0]);
+			// Signs in with the first listed account, if the device has one.
+			if (GooglePlayManager.instance.deviceGoogleAccountList.Count > 0)
+				GooglePlayConnection.Instance.Connect(GooglePlayManager.instance.deviceGoogleAccountList[0]);
 			break;
 		}
     }

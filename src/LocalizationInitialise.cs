@@ -33,10 +33,15 @@ public class LocalizationInitialise : CAB_Singleton<LocalizationInitialise> {
 		string userLocationCode = null;
 		string userLanguage = null;
 		
+#if UNITY_EDITOR
+		userLanguage = editorLanguage;
+		userLocationCode = editorLocationCode;
+#else
 		AndroidJavaClass jc = new AndroidJavaClass("java/util/Locale");
 		AndroidJavaObject defaultLocale = jc.CallStatic<AndroidJavaObject>("getDefault");
 		userLanguage = defaultLocale.Call<string>("getLanguage");
 		userLocationCode = defaultLocale.Call<string>("getCountry");
+#endif
 		userLocale = userLanguage + "-" + userLocationCode;
 		Debug.Log(userLocale);
 		LanguageManager.Instance.ChangeLanguage(userLanguage);

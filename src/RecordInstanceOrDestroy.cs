@@ -16,7 +16,7 @@ public class RecordInstanceOrDestroy : MonoBehaviour {
     /// </summary>
     void Awake () {
         if (instanceRef == null) {
-            instanceRef = this;
+            Instance = instanceRef = this;
             DontDestroyOnLoad(gameObject);
         } else {
             DestroyImmediate(gameObject);

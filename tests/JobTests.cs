@@ -312,7 +312,10 @@ public class JobTests : GameTest
 		GooglePlayServiceManager.Instance.SubmitScore("world_board", 42, false);
 		GooglePlayServiceManager.Instance.LoadScore("world_board");
 		Run("wait 0.1");
-		Assert.True(Logged("[google play] leaderboard YOUR_WORLD_COIN_LEADERBOARD_ID: 1. " + Environment.UserName + "@device 42"));
+		Assert.False(Logged("[google play] leaderboard"));
+		GooglePlayServiceManager.Instance.LoadScore("world_board", true);
+		Run("wait 0.1");
+		Assert.Single(EngineHost.Log, line => line.Contains("[google play] leaderboard YOUR_WORLD_COIN_LEADERBOARD_ID: 1. " + Environment.UserName + "@device 42"));
 	}
 
 	[Fact]

@@ -184,6 +184,7 @@ public class RuleTests : GameTest
 	[InlineData("JPY", "0.10", "JPY-0.50", 3, "JPY-5.00")]
 	[InlineData("EUR", "0.05", "EUR-0.10", 1, "EUR-0.20")]
 	[InlineData("GBP", "0.02", "GBP-0.02", 2, "GBP-0.20")]
+	[InlineData("CAD", "0.05", "USD-0.10", 1, "USD-0.25")]
 	public void TheCoinAndBonusCoinFollowCurrencyAndStep(string currency, string suffix, string coin, int number, string bonus)
 	{
 		Boot();
