@@ -14,8 +14,8 @@ public class CoinSpawner : MonoBehaviour {
 	/// face value is what the drop costs.
 	/// </summary>
 	public void SpawnCoinInSlot() {
-		GameObject clone = Instantiate(CAB_Singleton<CurrencyManager>.Instance.GetCoin(), transform.position, Quaternion.identity) as GameObject;
-		CAB_Singleton<GameManager>.Instance.DeductFromCashBalance(clone.GetComponentInChildren<coinValue>().coinFace.value);
+		GameObject clone = Instantiate(CurrencyManager.Instance.GetCoin(), transform.position, Quaternion.identity) as GameObject;
+		GameManager.Instance.DeductFromCashBalance(clone.GetComponentInChildren<coinValue>().coinFace.value);
 		spawnedCoins.Add(clone);
 	}
 

@@ -118,7 +118,7 @@ public class GameManager : CAB_Singleton<GameManager>
 
 		
 
-		SA_Singleton<GooglePlayServiceManager>.Instance.InitGooglePlayServiceManager(); 
+		GooglePlayServiceManager.Instance.InitGooglePlayServiceManager(); 
 	}
 		
 	/// <summary>
@@ -274,7 +274,7 @@ public class GameManager : CAB_Singleton<GameManager>
 		GameObject coinCollector = GameObject.Find("CoinCollector");
 
 		// Bonuses are saved before the collector is turned off and the scene is removed.
-		CAB_Singleton<BonusManager>.Instance.SaveBonuses();
+		BonusManager.Instance.SaveBonuses();
 
 		if (coinCollector != null)
 		{
@@ -298,35 +298,35 @@ public class GameManager : CAB_Singleton<GameManager>
 			ES2.Save(gameTotalWinnings, PlayerFile + "?tag=gtw" + SelectedMachineName + SelectedMachineValueSuffix);
 			// The leaderboard takes whole numbers, so cash is scaled by a million before
 			// truncation. For example, 1.25 becomes 1250000.
-			SA_Singleton<GooglePlayServiceManager>.Instance.SubmitScore("currency_board", (long)(gameTotalWinnings * 1000000), false);
+			GooglePlayServiceManager.Instance.SubmitScore("currency_board", (long)(gameTotalWinnings * 1000000), false);
 		}
 
 		// Every threshold is strictly greater than, so winning exactly 0.40 does not unlock this
 		// one. A single session can unlock several of these at once.
 		if (gameTotalWinnings > 0.40M)
 		{
-			SA_Singleton<GooglePlayManager>.Instance.UnlockAchievementById("<ACHIEVEMENT_ID_BIG_POCKETS>");
+			GooglePlayManager.Instance.UnlockAchievementById("<ACHIEVEMENT_ID_BIG_POCKETS>");
 		}
 
 		if (gameTotalWinnings > 1.00M)
 		{
-			SA_Singleton<GooglePlayManager>.Instance.UnlockAchievementById("<ACHIEVEMENT_ID_RICH_AS_A_SHEIKH>");
+			GooglePlayManager.Instance.UnlockAchievementById("<ACHIEVEMENT_ID_RICH_AS_A_SHEIKH>");
 		}
 
 		if (gameTotalWinnings > 5.00M)
 		{
-			SA_Singleton<GooglePlayManager>.Instance.UnlockAchievementById("<ACHIEVEMENT_ID_GAMBLING_MAN>");
+			GooglePlayManager.Instance.UnlockAchievementById("<ACHIEVEMENT_ID_GAMBLING_MAN>");
 		}
 
 		if (gameTotalWinnings > 10.00M)
 		{
-			SA_Singleton<GooglePlayManager>.Instance.UnlockAchievementById("<ACHIEVEMENT_ID_DOZER_HIGH>");
+			GooglePlayManager.Instance.UnlockAchievementById("<ACHIEVEMENT_ID_DOZER_HIGH>");
 		}
 
 
 		if (collectedCoinsThisGame > 100)
 		{
-			SA_Singleton<GooglePlayManager>.Instance.UnlockAchievementById("<ACHIEVEMENT_ID_A_FEW_SPLENDID_COINS>");
+			GooglePlayManager.Instance.UnlockAchievementById("<ACHIEVEMENT_ID_A_FEW_SPLENDID_COINS>");
 		}
 
 		
@@ -343,11 +343,11 @@ public class GameManager : CAB_Singleton<GameManager>
 		if (collectedCoinsThisGame > ctw)
         {
 			ES2.Save(collectedCoinsThisGame, PlayerFile + "?tag=gtc" + SelectedMachineName + SelectedMachineValueSuffix);
-			SA_Singleton<GooglePlayServiceManager>.Instance.SubmitScore("world_board", collectedCoinsThisGame, false);
+			GooglePlayServiceManager.Instance.SubmitScore("world_board", collectedCoinsThisGame, false);
 		}
 		else
         {
-			SA_Singleton<GooglePlayServiceManager>.Instance.SubmitScore("world_board", ctw, false);
+			GooglePlayServiceManager.Instance.SubmitScore("world_board", ctw, false);
 		}
 		// The menu is shown and the balance refreshed before the game scene is removed.
 		MainMenuPanel.SetActive(true);
@@ -407,15 +407,15 @@ public class GameManager : CAB_Singleton<GameManager>
 			case 1:
 				machinePriceSelected = 0.01M;
 				SelectedMachineValueSuffix = "0.01";
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "USD" || CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "EUR")
+				if (LocalizationInitialise.Instance.userCurrency == "USD" || LocalizationInitialise.Instance.userCurrency == "EUR")
 				{
 					TextMachinePrice.text = "1c";
 				}
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "GBP")
+				if (LocalizationInitialise.Instance.userCurrency == "GBP")
 				{
 					TextMachinePrice.text = "1p";
 				}
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "JPY")
+				if (LocalizationInitialise.Instance.userCurrency == "JPY")
 				{
 					TextMachinePrice.text = "1円";
 				}
@@ -424,22 +424,22 @@ public class GameManager : CAB_Singleton<GameManager>
 				// If the currency is none of the four handled here, only the suffix changes and
 				// the previous price and label stay in place.
 				SelectedMachineValueSuffix = "0.02";
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "USD")
+				if (LocalizationInitialise.Instance.userCurrency == "USD")
 				{
 					TextMachinePrice.text = "5c";
 					machinePriceSelected = 0.05M;
 				}
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "JPY")
+				if (LocalizationInitialise.Instance.userCurrency == "JPY")
 				{
 					TextMachinePrice.text = "5円";
 					machinePriceSelected = 0.05M;
 				}
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "EUR")
+				if (LocalizationInitialise.Instance.userCurrency == "EUR")
 				{
 					TextMachinePrice.text = "5c";
 					machinePriceSelected = 0.05M;
 				}
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "GBP")
+				if (LocalizationInitialise.Instance.userCurrency == "GBP")
 				{
 					TextMachinePrice.text = "2p";
 					machinePriceSelected = 0.02M;
@@ -447,22 +447,22 @@ public class GameManager : CAB_Singleton<GameManager>
 				break;
 			case 3:
 				SelectedMachineValueSuffix = "0.05";
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "USD")
+				if (LocalizationInitialise.Instance.userCurrency == "USD")
 				{
 					machinePriceSelected = 0.10M;
 					TextMachinePrice.text = "10c";
 				}
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "JPY")
+				if (LocalizationInitialise.Instance.userCurrency == "JPY")
 				{
 					machinePriceSelected = 0.10M;
 					TextMachinePrice.text = "10円";
 				}
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "EUR")
+				if (LocalizationInitialise.Instance.userCurrency == "EUR")
 				{
 					machinePriceSelected = 0.10M;
 					TextMachinePrice.text = "10c";
 				}
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "GBP")
+				if (LocalizationInitialise.Instance.userCurrency == "GBP")
 				{
 					TextMachinePrice.text = "5p";
 					machinePriceSelected = 0.05M;
@@ -470,22 +470,22 @@ public class GameManager : CAB_Singleton<GameManager>
 				break;
 			case 4:
 				SelectedMachineValueSuffix = "0.10";
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "USD")
+				if (LocalizationInitialise.Instance.userCurrency == "USD")
 				{
 					machinePriceSelected = 0.25M;
 					TextMachinePrice.text = "25c";
 				}
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "JPY")
+				if (LocalizationInitialise.Instance.userCurrency == "JPY")
 				{
 					machinePriceSelected = 0.50M;
 					TextMachinePrice.text = "50円";
 				}
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "EUR")
+				if (LocalizationInitialise.Instance.userCurrency == "EUR")
 				{
 					machinePriceSelected = 0.20M;
 					TextMachinePrice.text = "20c";
 				}
-				if (CAB_Singleton<LocalizationInitialise>.Instance.userCurrency == "GBP")
+				if (LocalizationInitialise.Instance.userCurrency == "GBP")
 				{
 					TextMachinePrice.text = "10p";
 					machinePriceSelected = 0.10M;
@@ -528,7 +528,7 @@ public class GameManager : CAB_Singleton<GameManager>
 
 		// The texture path is "Machine/<currency>/<machine><suffix>", for example
 		// "Machine/GBP/BuildingSite0.01". If the texture is missing, the current image stays.
-		Texture lsTexture = Resources.Load("Machine/" + CAB_Singleton<LocalizationInitialise>.Instance.userCurrency + "/" + lsPath, typeof(Texture)) as Texture;
+		Texture lsTexture = Resources.Load("Machine/" + LocalizationInitialise.Instance.userCurrency + "/" + lsPath, typeof(Texture)) as Texture;
 
 		if (lsTexture != null)
 		{
@@ -547,7 +547,7 @@ public class GameManager : CAB_Singleton<GameManager>
 		machine1.SpawnCoinInSlot();
 
 		// Bonus buttons are enabled after each coin drop.
-		CAB_Singleton<BonusManager>.Instance.EnableBonusButtons();
+		BonusManager.Instance.EnableBonusButtons();
 	}
 
 	public void InGameAchievements()
@@ -556,12 +556,12 @@ public class GameManager : CAB_Singleton<GameManager>
 		if (GooglePlayConnection.CheckState())
 		{
 			Debug.Log("Calling loadAchievements()");
-			SA_Singleton<GooglePlayServiceManager>.Instance.loadAchievements();
+			GooglePlayServiceManager.Instance.loadAchievements();
 		}
 		else
 		{
 			Debug.Log("Calling connect() as not connected");
-			SA_Singleton<GooglePlayServiceManager>.Instance.Connect();
+			GooglePlayServiceManager.Instance.Connect();
 		}
 	}
 
@@ -570,12 +570,12 @@ public class GameManager : CAB_Singleton<GameManager>
 		if (GooglePlayConnection.CheckState())
 		{
 			Debug.Log("Calling LoadScore()");
-			SA_Singleton<GooglePlayServiceManager>.instance.LoadScore(string.Empty, true);
+			GooglePlayServiceManager.instance.LoadScore(string.Empty, true);
 		}
 		else
 		{
 			Debug.Log("Calling connect() as not connected");
-			SA_Singleton<GooglePlayServiceManager>.Instance.Connect();
+			GooglePlayServiceManager.Instance.Connect();
 		}
 	}
 
@@ -597,7 +597,7 @@ public class GameManager : CAB_Singleton<GameManager>
 		}
 		if(sType == "Purchase_of_cash")
         {
-			SA_Singleton<GooglePlayManager>.Instance.UnlockAchievementById("<ACHIEVEMENT_ID_RED_HEADER_GAMBLER>"); //unlock this achievement
+			GooglePlayManager.Instance.UnlockAchievementById("<ACHIEVEMENT_ID_RED_HEADER_GAMBLER>"); //unlock this achievement
 
 			decimal ltw = 0;
 
@@ -612,11 +612,11 @@ public class GameManager : CAB_Singleton<GameManager>
 
 			if (ltw > 10.0M)
 			{
-				SA_Singleton<GooglePlayManager>.Instance.UnlockAchievementById("<ACHIEVEMENT_ID_NEWSKOOL_PLAYER>"); //unlock this achievement
+				GooglePlayManager.Instance.UnlockAchievementById("<ACHIEVEMENT_ID_NEWSKOOL_PLAYER>"); //unlock this achievement
 			}
 			// The running purchase total uses the same million scaling as the winnings board, for
 			// example 10.50 becomes 10500000.
-			SA_Singleton<GooglePlayServiceManager>.Instance.SubmitScore("purchase_of_cash", (long)(ltw * 1000000), false);
+			GooglePlayServiceManager.Instance.SubmitScore("purchase_of_cash", (long)(ltw * 1000000), false);
 			// The font grows by 18 here. The nine ReduceCashFont calls below take 2 each, which is
 			// 18 in total, so the size returns to where it started.
 			CashBalDisplayText.fontSize += 18;
@@ -683,7 +683,7 @@ public class GameManager : CAB_Singleton<GameManager>
 		}
 		// The cash text is formatted in the player's own culture, so the symbol and decimal
 		// separator follow their locale.
-		CashBalDisplayText.text = playerCashBalance.ToString("c", CAB_Singleton<LocalizationInitialise>.Instance.userCultureInfo);
+		CashBalDisplayText.text = playerCashBalance.ToString("c", LocalizationInitialise.Instance.userCultureInfo);
 
 	}
 
@@ -815,7 +815,7 @@ public class GameManager : CAB_Singleton<GameManager>
 			case "BonusCash":
 				UpdateCashBalance(chest.GetComponent<BonusChestValue>().BonusValue, "Collector");
 
-				sTextBonus = LanguageManager.Instance.GetTextValue("BONUS_CASH_BONUS_TEXT") + chest.GetComponent<BonusChestValue>().BonusValue.ToString("c", CAB_Singleton<LocalizationInitialise>.Instance.userCultureInfo);
+				sTextBonus = LanguageManager.Instance.GetTextValue("BONUS_CASH_BONUS_TEXT") + chest.GetComponent<BonusChestValue>().BonusValue.ToString("c", LocalizationInitialise.Instance.userCultureInfo);
 
 				break;
 			case "ShakeyShake":
@@ -864,7 +864,7 @@ public class GameManager : CAB_Singleton<GameManager>
 
 		if(chest.GetComponent<BonusChestValue>().IsSaveable)
 		{
-			CAB_Singleton<BonusManager>.Instance.AddBonus(chest.GetComponent<BonusChestValue>().BonusName);
+			BonusManager.Instance.AddBonus(chest.GetComponent<BonusChestValue>().BonusName);
 		}
 
 
@@ -890,22 +890,22 @@ public class GameManager : CAB_Singleton<GameManager>
 		BonusPanelContainer.SetActive(true);
 
 		Text textTobeChanged = GameObject.Find("TextSplashCoinChest").GetComponent<Text>();
-		textTobeChanged.text =  CAB_Singleton<CollectionManager>.Instance.GetCoinCollectionName(ccv.CoinName) + "\n" + LanguageManager.Instance.GetTextValue("GOLD") + "\n" + CAB_Singleton<CollectionManager>.Instance.GetCoinName(ccv.CoinName) + "\n" + LanguageManager.Instance.GetTextValue("COIN");
+		textTobeChanged.text =  CollectionManager.Instance.GetCoinCollectionName(ccv.CoinName) + "\n" + LanguageManager.Instance.GetTextValue("GOLD") + "\n" + CollectionManager.Instance.GetCoinName(ccv.CoinName) + "\n" + LanguageManager.Instance.GetTextValue("COIN");
 
 		//get coin image
-		Texture newColouredImage = Resources.Load("Collections/Faces/" + CAB_Singleton<CollectionManager>.Instance.GetCoinCollection(ccv.CoinName) + "/" + CAB_Singleton<CollectionManager>.Instance.GetCoinName(ccv.CoinName) + "O", typeof(Texture)) as Texture;
+		Texture newColouredImage = Resources.Load("Collections/Faces/" + CollectionManager.Instance.GetCoinCollection(ccv.CoinName) + "/" + CollectionManager.Instance.GetCoinName(ccv.CoinName) + "O", typeof(Texture)) as Texture;
 
 		//assign immage
 		GameObject.Find("ImageCoinCollected").GetComponent <RawImage>().texture = newColouredImage;
 		// The coin is added to the collection before the completion check, so the coin that
 		// finishes a collection also unlocks its achievement.
-		CAB_Singleton<CollectionManager>.Instance.AddToCollection(ccv.CoinName);
+		CollectionManager.Instance.AddToCollection(ccv.CoinName);
 		Invoke("HideBonusPanel", 5.0f);
 
-		if (CAB_Singleton<CollectionManager>.Instance.IsCollectionComplete(CAB_Singleton<CollectionManager>.Instance.GetCoinCollection(ccv.CoinName)))
+		if (CollectionManager.Instance.IsCollectionComplete(CollectionManager.Instance.GetCoinCollection(ccv.CoinName)))
         {
 			//give player achievement for completing a collection
-			SA_Singleton<GooglePlayManager>.Instance.UnlockAchievementById(CAB_Singleton<CollectionManager>.Instance.GetCollectionAchievement(CAB_Singleton<CollectionManager>.Instance.GetCoinCollection(ccv.CoinName)));
+			GooglePlayManager.Instance.UnlockAchievementById(CollectionManager.Instance.GetCollectionAchievement(CollectionManager.Instance.GetCoinCollection(ccv.CoinName)));
 		}
 		
 
@@ -963,11 +963,11 @@ public class GameManager : CAB_Singleton<GameManager>
 		float pa10000 = 6.99f;
 		float pa10000oldprice = 9.99f;
 
-		PurchaseAmount1000Text.text = pa1000.ToString("c", CAB_Singleton<LocalizationInitialise>.Instance.userCultureInfo);
-		PurchaseAmount2000Text.text = pa2000.ToString("c", CAB_Singleton<LocalizationInitialise>.Instance.userCultureInfo);
-		PurchaseAmount5000Text.text = pa5000.ToString("c", CAB_Singleton<LocalizationInitialise>.Instance.userCultureInfo);
-		PurchaseAmount10000Text.text = pa10000.ToString("c", CAB_Singleton<LocalizationInitialise>.Instance.userCultureInfo);
-		PurchaseAmountOldPriceText.text = pa10000oldprice.ToString("c", CAB_Singleton<LocalizationInitialise>.Instance.userCultureInfo);
+		PurchaseAmount1000Text.text = pa1000.ToString("c", LocalizationInitialise.Instance.userCultureInfo);
+		PurchaseAmount2000Text.text = pa2000.ToString("c", LocalizationInitialise.Instance.userCultureInfo);
+		PurchaseAmount5000Text.text = pa5000.ToString("c", LocalizationInitialise.Instance.userCultureInfo);
+		PurchaseAmount10000Text.text = pa10000.ToString("c", LocalizationInitialise.Instance.userCultureInfo);
+		PurchaseAmountOldPriceText.text = pa10000oldprice.ToString("c", LocalizationInitialise.Instance.userCultureInfo);
 		EventSystem.current.SetSelectedGameObject(FocusPurchasePanelButton);
 	}
 

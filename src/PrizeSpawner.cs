@@ -25,9 +25,9 @@ public class PrizeSpawner : MonoBehaviour {
 
 	void Start () {
 		
-		Prize01 = CAB_Singleton<CurrencyManager>.Instance.getBonusCoin(1);
-		Prize02 = CAB_Singleton<CurrencyManager>.Instance.getBonusCoin(2);
-		Prize03 = CAB_Singleton<CurrencyManager>.Instance.getBonusCoin(3);
+		Prize01 = CurrencyManager.Instance.getBonusCoin(1);
+		Prize02 = CurrencyManager.Instance.getBonusCoin(2);
+		Prize03 = CurrencyManager.Instance.getBonusCoin(3);
 		// The int Random.Range excludes its max, so this picks CoinChest01 or CoinChest02. The
 		// pick is made once, so every coin chest from this spawner uses the same prefab.
 		CoinChest = Resources.Load("Chests/CoinChest0" + UnityEngine.Random.Range(1,3).ToString(), typeof(GameObject)) as GameObject;
@@ -48,16 +48,16 @@ public class PrizeSpawner : MonoBehaviour {
 		Invoke("DropCoinChest", 15);
 		
 		// To save memory we just invoke less chests on smaller denom machines
-		if(CAB_Singleton<GameManager>.Instance.SelectedMachineValueSuffix == "0.02" ) {
+		if(GameManager.Instance.SelectedMachineValueSuffix == "0.02" ) {
 			Invoke("DropBonusChest", 12);
 		}
 		
-		if(CAB_Singleton<GameManager>.Instance.SelectedMachineValueSuffix == "0.05" ) {
+		if(GameManager.Instance.SelectedMachineValueSuffix == "0.05" ) {
 			Invoke("DropBonusChest", 15);
 			Invoke("DropCoinChest", 16);
 		}
 		
-		if(CAB_Singleton<GameManager>.Instance.SelectedMachineValueSuffix == "0.10" ) {
+		if(GameManager.Instance.SelectedMachineValueSuffix == "0.10" ) {
 			Invoke("DropBonusChest", 12);
 			Invoke("DropCoinChest", 16);
 			Invoke("DropBonusChest", 16);
@@ -85,7 +85,7 @@ public class PrizeSpawner : MonoBehaviour {
 	
 	IEnumerator SpawnBonusCoin(GameObject PrizeToSpawn, float waitSecs){
 		yield return new WaitForSeconds(waitSecs);
-		CAB_Singleton<GameManager>.Instance.FlashBonusTypePanel("Bonus_drop", 0.5f);
+		GameManager.Instance.FlashBonusTypePanel("Bonus_drop", 0.5f);
 		yield return new WaitForSeconds(0.8f);
 		// This needs at least one object tagged TopDrop. An empty array gives Range(0,0), which is
 		// 0, so the index is out of range.
@@ -105,7 +105,7 @@ public class PrizeSpawner : MonoBehaviour {
             return;
         }
 
-		CAB_Singleton<GameManager>.Instance.FlashBonusTypePanel("Bonus_Chest_Drop",0.5f);
+		GameManager.Instance.FlashBonusTypePanel("Bonus_Chest_Drop",0.5f);
 		
 		GameObject clone;
 		// Range(1,4) yields 1 to 3, so a low-value chest drops 2 times in 3.
@@ -121,12 +121,12 @@ public class PrizeSpawner : MonoBehaviour {
 	}
 	
 	public void DropCoinChest(){
-		CAB_Singleton<GameManager>.Instance.FlashBonusTypePanel("Coin_Chest_Drop",0.5f);
+		GameManager.Instance.FlashBonusTypePanel("Coin_Chest_Drop",0.5f);
 		
 		// This writes to the prefab before Instantiate, so the clone copies this CoinName, and the
 		// prefab keeps the last name set.
 		CoinChestValue chestValueHolder = CoinChest.GetComponent<CoinChestValue>();
-		chestValueHolder.CoinName = CAB_Singleton<CollectionManager>.Instance.GetRandomCollectable();
+		chestValueHolder.CoinName = CollectionManager.Instance.GetRandomCollectable();
 		
 		GameObject clone = Instantiate(CoinChest,chestdrops[UnityEngine.Random.Range(0,chestdrops.Length)].transform.position, UnityEngine.Random.rotation) as GameObject;
 		clone.GetComponentInChildren<Rigidbody>().angularVelocity = new Vector3(UnityEngine.Random.Range(-1,1),UnityEngine.Random.Range(-1,-1),UnityEngine.Random.Range(-7,-10));
