@@ -204,9 +204,9 @@ public class CollectionManager : CAB_Singleton<CollectionManager> {
 	public void AddToCollection(string coinName) {
 		Debug.Log("Collections/Coins/"+GetCoinCollection(coinName)+"/"+GetCoinName(coinName));
 		
-		AudioSource PlayGame = GetComponent<AudioSource>();
-		if (PlayGame) {
-			PlayGame.PlayOneShot(PlayGame.clip);
+		AudioSource audioSource = GetComponent<AudioSource>();
+		if (audioSource) {
+			audioSource.PlayOneShot(audioSource.clip);
 		}
 		if (!CoinsCollected.Contains(coinName)) {
 			CoinsCollected.Add(coinName);

@@ -481,11 +481,11 @@ public class GooglePlayServiceManager : SA_Singleton<GooglePlayServiceManager>
 		}
         
 		AndroidDialog dialog = AndroidDialog.Create("Accounts Loaded", message, "Sign With Fitst one", "Do Nothing");
-        dialog.ActionComplete += SighDialogComplete;
+        dialog.ActionComplete += SignDialogComplete;
         
     }
 
-    void SighDialogComplete(AndroidDialogResult res) {
+    void SignDialogComplete(AndroidDialogResult res) {
         switch(res) {
 			case AndroidDialogResult.YES:
 			// Signs in with the first listed account, if the device has one.
